@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Renlaza.AVS.Service.RemoteControl.Properties;
 using Renlaza.AVS.Service.RemoteControl.Util;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
-using Microsoft.Practices.Unity;
+using Unity;
 using Renlaza.AVS.Console.UI.Util;
 using Telerik.WinControls.UI.Docking;
 using Renlaza.AVS.Common.Interfaces.Business.Console;
@@ -519,13 +519,11 @@ namespace Renlaza.AVS.Service.RemoteControl
         }
 
         /// <summary>
-        /// This only drops the reference; it neither ends the viewer's session nor disposes it.
-        /// Afterwards ViewerCodeError, ColorLevel and DisposeResources throw
-        /// NullReferenceException.
+        /// Ends the viewer's session; the viewer's OnTerminateSession then closes the document.
         /// </summary>
         public void TerminateSession()
         {
-            actualViewer = null;
+            actualViewer.TerminateSession();
         }
 
         public ToolStripMenuItem MenuTransfer
@@ -556,14 +554,13 @@ namespace Renlaza.AVS.Service.RemoteControl
         /// </summary>
         public AVSServiceRFBLib.teColorLevel ColorLevel
         {
-            // The getter reads the viewer, but the setter only moves the menu checks. Assigning
-            // this property does not change the viewer's colour level.
             get
             {
                 return actualViewer.ColorLevel;
             }
             set
             {
+                actualViewer.ColorLevel = value;
                 ClearColorChecked();
                 switch (value)
                 {
@@ -715,9 +712,7 @@ namespace Renlaza.AVS.Service.RemoteControl
         /// </summary>
         private void actualViewer_OnTerminateSession(object sender, EventArgs e)
         {
-            // This path goes straight to the docking container. The timer stop, full-screen exit
-            // and error Tag set in DisposeResources are not run here.
-            container.CloseDocument(baseForm);
+            OnTerminateSession();
         }
 
         /// <summary>
