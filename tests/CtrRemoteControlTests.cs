@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -19,15 +20,28 @@ namespace Renlaza.AVS.Service.RemoteControl.Tests
     {
         private readonly Gateway gateway = new Gateway();
         private readonly StringWriter console = new StringWriter();
+        private readonly List<string> messages = new List<string>();
+        private readonly System.Windows.Forms.Timer messageBoxes = new System.Windows.Forms.Timer { Interval = 50 };
         private FrmExample form;
 
+        /// <summary>Every message box that the panel shows is closed, and its text kept in messages.</summary>
         public CtrRemoteControlTests()
         {
             System.Console.SetOut(console);
+            messageBoxes.Tick += delegate
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(open => open.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    messages.Add(Field<string>(box, "msgbox_text"));
+                    box.Close();
+                }
+            };
+            messageBoxes.Start();
         }
 
         public void Dispose()
         {
+            messageBoxes.Dispose();
             foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
             {
                 open.Dispose();
@@ -85,14 +99,14 @@ namespace Renlaza.AVS.Service.RemoteControl.Tests
             Assert.True(done());
         }
 
-        /// <summary>Runs action and hands the first modal window that it opens to answer.</summary>
+        /// <summary>Runs action and hands the options dialog that it opens to answer.</summary>
         private static void Answering(Action<Form> answer, Action action)
         {
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
             {
                 timer.Tick += delegate
                 {
-                    Form modal = Application.OpenForms.Cast<Form>().FirstOrDefault(open => open.Modal);
+                    Form modal = Application.OpenForms.OfType<FrmConfigRemoteControl>().FirstOrDefault(open => open.Modal);
                     if (modal != null)
                     {
                         timer.Stop();
@@ -102,14 +116,6 @@ namespace Renlaza.AVS.Service.RemoteControl.Tests
                 timer.Start();
                 action();
             }
-        }
-
-        /// <summary>Runs action and answers the message box that it shows; null when none is shown.</summary>
-        private string MessageOf(Action action)
-        {
-            string message = null;
-            Answering(box => { message = Field<string>(box, "msgbox_text"); box.Close(); }, action);
-            return message;
         }
 
         [Fact]
@@ -152,9 +158,9 @@ namespace Renlaza.AVS.Service.RemoteControl.Tests
         [Fact]
         public void APortOutsideTheUshortRangeIsShownAndLeavesTheGatewayUnset()
         {
-            string message = MessageOf(() => Create("70000"));
+            Create("70000");
 
-            Assert.Equal(Assert.Throws<OverflowException>(() => ushort.Parse("70000")).Message, message);
+            Assert.Equal(Assert.Throws<OverflowException>(() => ushort.Parse("70000")).Message, messages.Single());
             Assert.Null(Viewer.GatewaySession.ServiceID);
         }
 
@@ -174,9 +180,9 @@ namespace Renlaza.AVS.Service.RemoteControl.Tests
         {
             gateway.Dispose();
 
-            string message = MessageOf(() => Open());
+            Open();
 
-            Assert.Equal(Viewer.ErrorData.Description, message);
+            Assert.Equal(Viewer.ErrorData.Description, messages.Single());
             Assert.Equal(teErrorCategoryType.AVSServiceRFB_ERRORCATEGORY_CONNECTION, Viewer.ErrorData.Category);
             Assert.True(form.IsDisposed);
         }
@@ -186,7 +192,9 @@ namespace Renlaza.AVS.Service.RemoteControl.Tests
         {
             using (Gateway declining = new Gateway(decline: true))
             {
-                Assert.Null(MessageOf(() => Open(on: declining)));
+                Open(on: declining);
+
+                Assert.Empty(messages);
                 Assert.False(form.IsDisposed);
                 Assert.Equal(1247u, Control.ViewerCodeError);
 
