@@ -1127,15 +1127,16 @@ namespace Renlaza.AVS.Service.RemoteControl
                     //Cerrando todo
                     if (frmRemoteControl != null && !frmRemoteControl.IsDisposed)
                     {
-                        // The full-screen forms are hidden rather than closed. The next entry
+                        // The full-screen forms are closed, and so disposed. The next entry
                         // creates a new pair.
                         frmRemoteControl.Hide();
                         formState.Restore(frmRemoteControl);
+                        frmRemoteControl.Close();
                     }
 
                     if (frmTool != null && !frmTool.IsDisposed)
                     {
-                        frmTool.Hide();
+                        frmTool.Close();
                     }
                 }
                 else
