@@ -1243,7 +1243,7 @@ namespace Renlaza.AVS.Service.RemoteControl
         /// </summary>
         private DialogResult NotificationMessage(string msgCode, MessageBoxButtons messageBoxButtons, MessageBoxIcon messageBoxIcon)
         {
-            return MessageBox.Show((IWin32Window)this, msgCode,  Application.ProductName,
+            return MessageBox.Show(this, msgCode, Application.ProductName,
                     messageBoxButtons, messageBoxIcon);
         }
 
