@@ -1241,9 +1241,9 @@ namespace Renlaza.AVS.Service.RemoteControl
         /// The message box is owned by this control and titled with Application.ProductName. Its
         /// result is returned unchanged.
         /// </summary>
-        private DialogResult NotificationMessage(string msgCode, MessageBoxButtons messageBoxButtons, MessageBoxIcon messageBoxIcon)
+        private DialogResult NotificationMessage(string message, MessageBoxButtons messageBoxButtons, MessageBoxIcon messageBoxIcon)
         {
-            return MessageBox.Show(this, msgCode, Application.ProductName,
+            return MessageBox.Show(this, message, Application.ProductName,
                     messageBoxButtons, messageBoxIcon);
         }
 
