@@ -66,7 +66,7 @@ namespace Renlaza.AVS.Service.RemoteControl
         private bool isAudit;
 
         /// <summary>
-        ///  Declaracion para el porfull de pantalla
+        ///  Declaracion para la pantalla completa
         /// </summary>
         private FrmRemoteControl frmRemoteControl;
         /// <summary>
